@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// Lazy singleton: the first access to Instance creates a holder object, and viblator is only set
+/// once that component's Start has run.
+/// </summary>
+public class Vibrate : MonoBehaviour {
+
+	AndroidJavaObject viblator;
+	
+	static Vibrate instance;
+	public static Vibrate Instance
+	{
+		get
+		{
+			if (instance == null)
+			{
+				GameObject holder = new GameObject("[Vibrator]");
+				instance = holder.AddComponent<Vibrate>();
+			}
+			
+			return instance;
+		}
+	}
+	
+	// Run once on Start.
+	void Start () {
+		// Link jni vibrator.
+		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject activity = unityPlayer.CallStatic<AndroidJavaObject>("currentActivity");
+		viblator = activity.Call<AndroidJavaObject>("getSystemService", "vibrator");
+		
+	}
+	
+	public static void Vibrator(long time)
+	{
+		// Fails if called before Start has fetched the vibrator service.
+		Instance.viblator.Call("vibrate", time);
+	}
+}
