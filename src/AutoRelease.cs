@@ -15,7 +15,7 @@ public class AutoRelease : PoolObject {
 		}
 	}
 
-	public AutoRelease Break(bool toLeftSide)
+	public AutoRelease Break(bool toLeftSide = false)
 	{
 		for (int i = 0; i < bodys.Length; i++) {
 			bodys[i].transform.localPosition = Vector3.zero;

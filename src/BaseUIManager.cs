@@ -81,7 +81,7 @@ public abstract class BaseUIManager : MonoBehaviour
 	/// Show the specified callbackWhenFinish.
 	/// </summary>
 	/// <param name="callbackWhenFinish">Callback when finish.</param>
-	public virtual void Show( Action callbackWhenFinish )
+	public virtual void Show( Action callbackWhenFinish = null )
 	{
 		if (!isShowed) {
 			tk2dUICamera tkUICamera = FindObjectOfType<tk2dUICamera>();
@@ -101,7 +101,7 @@ public abstract class BaseUIManager : MonoBehaviour
 	/// Hide the specified callbackWhenFinish.
 	/// </summary>
 	/// <param name="callbackWhenFinish">Callback when finish.</param>
-	public virtual void Hide( Action callbackWhenFinish )
+	public virtual void Hide( Action callbackWhenFinish = null )
 	{
 		if (isShowed) {
 			isShowed = false;

@@ -88,7 +88,7 @@ public class Bullet : PoolObject {
 	/// <summary>
 	/// A null weapon returns the bullet untouched and never starts its despawn timer.
 	/// </summary>
-	public Bullet StartMove(bool moveToLeft, Weapon weaponInfo) {
+	public Bullet StartMove(bool moveToLeft = false, Weapon weaponInfo = null) {
 		if (weaponInfo == null) {
 			return this;
 		}

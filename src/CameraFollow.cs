@@ -50,8 +50,8 @@ public class CameraFollow : MonoBehaviour {
 	}
 	
 	void OnEnable() {
-		playerState.EventStop += new MovementDelegate(OnStopEvent);
-		playerState.EventMove += new MovementDelegate(OnMoveEvent);
+		playerState.EventStop += new Player.MovementDelegate(OnStopEvent);
+		playerState.EventMove += new Player.MovementDelegate(OnMoveEvent);
 	}
 
 	private bool CheckXMargin() {

@@ -30,7 +30,7 @@ public class CrossAdsManager : MonoBehaviour {
 				PopupManager popup = Utils.FindOrLoadResource<PopupManager>("PopupManager");
 				popup.ShowPopup("System", result.upgradeMessage, (ButtonName button)=>{
 					popup.Hide(()=>{
-						if(button == ButtonName.Ok){
+						if(button == ButtonName.Yes){
 							Application.OpenURL(result.upgradeUrl);
 						}
 						else if(result.forceUpgrade){
@@ -57,7 +57,7 @@ public class CrossAdsManager : MonoBehaviour {
 					onAdsLoaded (result);
 				}
 			}, (string error)=> {
-				BPDebug.LogMessage (error);
+				ScreenLogger.LogMessage (error);
 			}));
 		} else
 		{

@@ -3,7 +3,7 @@ using UnityEngine;
 public class CrossAdsTest : MonoBehaviour {
 
 	void Start () {
-		BPUtils.FindOrLoadResource<CrossAdsManager> ("CrossAdsManager");
+		Utils.FindOrLoadResource<CrossAdsManager> ("CrossAdsManager");
 	}
 
 	void Update () {

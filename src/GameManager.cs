@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using DG.Tweening;
-using Facebook.MiniJSON;
 using System;
 using System.Collections.Generic;
 

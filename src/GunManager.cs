@@ -59,7 +59,7 @@ public class GunManager : BaseUIManager {
 		
 	}
 
-	public override void Show (Action callbackWhenFinish)
+	public override void Show (Action callbackWhenFinish = null)
 	{
 		//create gunitem
 
@@ -281,7 +281,7 @@ public class GunManager : BaseUIManager {
 
 		popup.ShowPopup("Info","Not enough money. Go shop to buy more",(name) => {
 
-			if (name == ButtonName.Ok) {
+			if (name == ButtonName.Yes) {
 				popup.Hide(()=>{
 					var homeManager = FindObjectOfType<HomeManager>();
 

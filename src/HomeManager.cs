@@ -34,7 +34,7 @@ public class HomeManager : BaseUIManager
 
         UpdateGameMode();
 
-        BPUtils.FindOrLoadResource<CrossAdsManager>("CrossAdsManager");
+        Utils.FindOrLoadResource<CrossAdsManager>("CrossAdsManager");
 
         Show(() =>
         {

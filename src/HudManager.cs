@@ -83,7 +83,10 @@ public class HudManager : MonoBehaviour
 
 	public void StopAllClipItem()
     {
-
+        for (int i = 0; i < equipItems.Length; i++)
+        {
+            equipItems[i].StopClipDown();
+        }
     }
 
     /// <summary>

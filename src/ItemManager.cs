@@ -54,7 +54,7 @@ public class ItemManager : BaseUIManager
     /// The list is built only on first show. The default selection is delayed 0.1 s, after the grid
     /// is repositioned.
     /// </summary>
-    public override void Show(System.Action callbackWhenFinish)
+    public override void Show(System.Action callbackWhenFinish = null)
     {
         if (itemList.Count == 0)
         {

@@ -18,7 +18,7 @@ public class RateManager : BaseUIManager
     /// Only the first call has any effect. The (long) cast truncates the day counts, so 1.5 days
     /// becomes 1 day.
     /// </summary>
-    public RateManager ConfigRate(float minDayToPrompRate, float minDayUntilNextPromp, string content)
+    public RateManager ConfigRate(float minDayToPrompRate, float minDayUntilNextPromp, string content = null)
     {
         if (!configed)
         {
@@ -37,7 +37,7 @@ public class RateManager : BaseUIManager
     /// <summary>
     /// If the prompt is not due, the object is deactivated and the callback is never called.
     /// </summary>
-    public override void Show(Action callbackWhenFinish)
+    public override void Show(Action callbackWhenFinish = null)
     {
         if (!configed)
         {

@@ -17,7 +17,7 @@ public class SplashManager : BaseUIManager {
 	void Start () {
         GoogleAnalyticManager.Instance.Init();
 
-        StartCoroutine(NetworkUtils.DownloadTxt<Config>("http://game-config.example/config_1_4_5.txt", (result) => {
+        StartCoroutine(BPNetworkUtils.DownloadTxt<Config>("http://game-config.example/config_1_4_5.txt", (result) => {
             remoteConfig = result;
             PrefManager.SaveActiveAdmob(result.isAdmobEnable);
         }, (errorMessage) => {

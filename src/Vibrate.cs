@@ -27,7 +27,7 @@ public class Vibrate : MonoBehaviour {
 	void Start () {
 		// Link jni vibrator.
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject activity = unityPlayer.CallStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		viblator = activity.Call<AndroidJavaObject>("getSystemService", "vibrator");
 		
 	}

@@ -1,0 +1,3 @@
+public delegate void OnItemClick(int index);
+
+public delegate void StartMoveDelegate(float speed);

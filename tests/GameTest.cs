@@ -1,0 +1,47 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Each test starts from a clean world and PlayerPrefs, with the example's scenes registered.</summary>
+public abstract class GameTest
+{
+	protected static readonly ConfigFileServer Server = Start();
+
+	static ConfigFileServer Start()
+	{
+		var server = new ConfigFileServer();
+		Scenes.Setup(server);
+		return server;
+	}
+
+	protected GameTest()
+	{
+		World.Reset();
+		PlayerPrefs.DeleteAll();
+		UnityEngine.Random.InitState(1);
+		Scenes.JoystickType = typeof(CNTouchpad);
+		CrossAdsManager.configHost = Server.Url;
+	}
+
+	protected static void Load(string scene, int frames = 1)
+	{
+		World.LoadScene(scene);
+		World.Step(frames);
+	}
+
+	protected static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+
+	protected static void Click(Component button) { button.SendMessage("OnClick"); }
+
+	protected static bool Logged(string text) { return World.Log.Any(l => l.Contains(text)); }
+
+	/// <summary>Steps until a popup of this kind shows, then returns it.</summary>
+	protected static T Popup<T>() where T : BaseUIManager
+	{
+		Assert.True(World.StepUntil(() => Find<T>() != null && Find<T>().IsShowed, 120), typeof(T).Name + " not shown");
+		World.Step(20);
+		return Find<T>();
+	}
+}
