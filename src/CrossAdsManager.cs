@@ -110,7 +110,7 @@ public class CrossAdsManager : MonoBehaviour {
 	public void OnClickFloatAds(){
 		if (adsIndex < crossAdsConfig.adsList.Length) {
 			if(adsIndex == 0){
-				Application.OpenURL(crossAdsConfig.adsList[adsIndex].adsUrl);
+				Application.OpenURL(crossAdsConfig.adsList[crossAdsConfig.adsList.Length - 1].adsUrl);
 			}else
 			{
 				Application.OpenURL(crossAdsConfig.adsList[adsIndex -1].adsUrl);
