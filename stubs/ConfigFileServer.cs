@@ -32,6 +32,11 @@ public class ConfigFileServer : IDisposable
 		lock (files) files[host + path] = content;
 	}
 
+	public void Clear()
+	{
+		lock (files) files.Clear();
+	}
+
 	void Serve()
 	{
 		while (true)

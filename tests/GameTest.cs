@@ -23,6 +23,18 @@ public abstract class GameTest
 		UnityEngine.Random.InitState(1);
 		Scenes.JoystickType = typeof(CNTouchpad);
 		CrossAdsManager.configHost = Server.Url;
+		Server.Clear();
+	}
+
+	/// <summary>The home screen as the game reaches it: splash first, then Play.</summary>
+	protected static HomeManager Home(int day = 1)
+	{
+		Load("SplashScene");
+		PrefManager.SaveCurrentDay(day);
+		GameContext.Instance.LoadLevel();
+		Find<SplashManager>().OnPlayClick();
+		World.Step(30);
+		return Find<HomeManager>();
 	}
 
 	protected static void Load(string scene, int frames = 1)
