@@ -67,6 +67,7 @@ public class CameraFollow : MonoBehaviour {
 			return;
 		}
 		targetX = camTransform.position.x;
+		xDetalSmooth = xSmooth * Time.deltaTime;
 		// An unchanged camera x since the last recorded move counts as stopped, so pending move
 		// events are cleared.
 		if (targetX == lastTargetX) {
@@ -78,7 +79,6 @@ public class CameraFollow : MonoBehaviour {
 		} else {
 			// Movement must exceed one frame's smoothing step before lastTargetX updates, which
 			// filters out small jitter.
-			xDetalSmooth = xSmooth * Time.deltaTime;
 			// isMoveXEventFire lets each move event fire only once until OnStopEvent clears it.
 			if (!isMoveXEventFire && EventMoveRight != null) {
 				// Moving left

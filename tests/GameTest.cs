@@ -43,6 +43,33 @@ public abstract class GameTest
 		World.Step(frames);
 	}
 
+	/// <summary>A map scene with the level of this day, the context already alive as after the home screen.</summary>
+	protected static GameManager Map(int day = 1, bool money = false, bool tutorialSeen = true, System.Action<PlayerData> data = null)
+	{
+		PrefManager.SaveCurrentDay(day);
+		PrefManager.SetMakeMoneyMode(money);
+		PlayerPrefs.SetInt("fistTutorial", tutorialSeen ? 0 : 1);
+		GameContext.Instance.LoadLevel();
+		if (data != null) data(GameContext.Instance.playerData);
+		Load("CemetaryScene", 2);
+		return GameManager.Instance;
+	}
+
+	protected static Zombie Spawn(string type, float x)
+	{
+		var zombie = PoolUtil.Spawn<Zombie>("GamePool", type, new Vector3(x, -1, 0)).PutToMap();
+		World.Step(2);
+		return zombie;
+	}
+
+	protected static void Shoot(Player player)
+	{
+		GameManager.Instance.hudManager.OnShootDown();
+		World.Step();
+		GameManager.Instance.hudManager.OnShootUp();
+		World.Step(10);
+	}
+
 	protected static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
 
 	protected static void Click(Component button) { button.SendMessage("OnClick"); }
