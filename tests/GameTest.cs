@@ -44,13 +44,13 @@ public abstract class GameTest
 	}
 
 	/// <summary>A map scene with the level of this day, the context already alive as after the home screen.</summary>
-	protected static GameManager Map(int day = 1, bool money = false, bool tutorialSeen = true, System.Action<PlayerData> data = null)
+	protected static GameManager Map(int day = 1, bool money = false, bool tutorialSeen = true, System.Action<GameContext> setup = null)
 	{
 		PrefManager.SaveCurrentDay(day);
 		PrefManager.SetMakeMoneyMode(money);
 		PlayerPrefs.SetInt("fistTutorial", tutorialSeen ? 0 : 1);
 		GameContext.Instance.LoadLevel();
-		if (data != null) data(GameContext.Instance.playerData);
+		if (setup != null) setup(GameContext.Instance);
 		Load("CemetaryScene", 2);
 		return GameManager.Instance;
 	}

@@ -110,7 +110,7 @@ public class PlayTests : GameTest
 	[Fact]
 	public void Job16_OffscreenZombieTakesNoDamageAndBulletLosesPower()
 	{
-		var game = Map(data: d => { d.weaponList[3].equiped = true; d.weaponList[3].slotIndex = 1; });
+		var game = Map(setup: c => { c.playerData.weaponList[3].equiped = true; c.playerData.weaponList[3].slotIndex = 1; });
 		var zombie = Spawn("Zombie4", 8);
 		Shoot(game.player);
 		Assert.Equal(120f, zombie.CurrentHp);
@@ -128,11 +128,11 @@ public class PlayTests : GameTest
 	[Fact]
 	public void Job16_SawAndBatHitThroughInvisibleBullets()
 	{
-		var game = Map(data: d =>
+		var game = Map(setup: c =>
 		{
-			d.weaponList[0].equiped = false; d.weaponList[0].slotIndex = -1;
-			d.weaponList[1].equiped = true; d.weaponList[1].slotIndex = 0;
-			d.weaponList[2].equiped = true; d.weaponList[2].slotIndex = 1;
+			c.playerData.weaponList[0].equiped = false; c.playerData.weaponList[0].slotIndex = -1;
+			c.playerData.weaponList[1].equiped = true; c.playerData.weaponList[1].slotIndex = 0;
+			c.playerData.weaponList[2].equiped = true; c.playerData.weaponList[2].slotIndex = 1;
 		});
 		var zombie = Spawn("Zombie6", 1.5f);
 		Shoot(game.player);
