@@ -45,6 +45,8 @@ public class RateManager : BaseUIManager
         }
         else if (IsCanShow)
         {
+            // The time of this prompt starts the wait for the next one.
+            Utils.SaveDate("lastRateShow", System.DateTime.UtcNow);
             base.Show(callbackWhenFinish);
         }
         else
@@ -159,8 +161,6 @@ public class RateManager : BaseUIManager
         {
             if (Utils.DateUtils.DateTimeToMillis(Utils.GetDate("lastRateShow")) + minDayUntilNextPrompInMilisecond < Utils.DateUtils.CurrentTimeMilliseconds)
             {
-                //update time to current
-                Utils.SaveDate("lastRateShow", System.DateTime.UtcNow);
                 return true;
             }
             return false;
