@@ -173,7 +173,7 @@ public class GameManager : MonoBehaviour {
 		if (IsGameEnd)
 			return;
 
-		totalTime = (int)(Time.realtimeSinceStartup - startTime);
+		totalTime = (int)(Time.realtimeSinceStartup - startTime - pauseTime);
 
 
 		StopCoroutine (TimeTick ());

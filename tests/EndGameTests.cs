@@ -158,7 +158,7 @@ public class EndGameTests : GameTest
 	[Fact]
 	public void Job22_PauseStopsTimeResumeCountsItHomeSavesAmmo()
 	{
-		var game = Quiet(1);
+		var game = Quiet(2, c => c.Level.targetTime = 3);
 		var pause = Object.FindObjectOfType<NGUIHudManager>().pauseManager;
 		game.hudManager.OnPauseClick();
 		World.Step(30);
@@ -170,8 +170,9 @@ public class EndGameTests : GameTest
 		Assert.Equal(1f, Time.timeScale);
 		World.Step(30);
 		Assert.False(pause.IsShowed);
-		game.OnGameOver();
-		Assert.True(game.totalTime < 3, "total time " + game.totalTime);
+		World.StepSeconds(3);
+		Assert.True(game.IsGameEnd);
+		Assert.Equal("00 : 03", Object.FindObjectOfType<NGUIHudManager>().victoryManager.time.text);
 
 		World.Reset();
 		game = Quiet(1);

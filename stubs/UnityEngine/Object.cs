@@ -98,7 +98,6 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
-		public T GetComponentInChildren<T>() { return transform.Walk().Select(t => t.gameObject.GetComponent<T>()).FirstOrDefault(c => c != null); }
 
 		/// <summary>Calls the named method on every component of this object, as Unity's SendMessage does.</summary>
 		public void SendMessage(string methodName, object value = null)
@@ -127,7 +126,6 @@ namespace UnityEngine
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
 		public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
 	}
 
@@ -165,15 +163,12 @@ namespace UnityEngine
 
 		public void StopCoroutine(IEnumerator routine) { World.coroutines.RemoveAll(c => c.owner == this && c.root == routine); }
 		public void StopCoroutine(string methodName) { World.coroutines.RemoveAll(c => c.owner == this && c.name == methodName); }
-		public void StopAllCoroutines() { World.coroutines.RemoveAll(c => c.owner == this); }
 		public void Invoke(string methodName, float time) { World.invokes.Add(new World.Invoke { owner = this, method = methodName, due = World.time + time }); }
 
 		public void InvokeRepeating(string methodName, float time, float repeatRate)
 		{
 			World.invokes.Add(new World.Invoke { owner = this, method = methodName, due = World.time + time, rate = repeatRate });
 		}
-
-		public void CancelInvoke() { World.invokes.RemoveAll(i => i.owner == this); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -206,7 +201,6 @@ namespace UnityEngine
 		}
 
 		public int childCount { get { return children.Count; } }
-		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		internal IEnumerable<Transform> Walk()
