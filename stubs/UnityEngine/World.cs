@@ -364,7 +364,6 @@ namespace UnityEngine
 				if (current is WaitForSeconds w) r.until = time + w.seconds;
 				return;
 			}
-			r.handle.done = true;
 			coroutines.Remove(r);
 		}
 
@@ -378,7 +377,6 @@ namespace UnityEngine
 				else if (r.wait is WaitForEndOfFrame) ready = false;
 				else if (r.wait is WaitForSeconds) ready = time >= r.until - 1e-6;
 				else if (r.wait is WWW www) ready = www.Wait();
-				else if (r.wait is Coroutine c) ready = c.done;
 				else ready = r.frame < FrameCount;
 				if (ready) Advance(r);
 			}
@@ -458,10 +456,7 @@ namespace UnityEngine
 
 	public class YieldInstruction { }
 
-	public sealed class Coroutine : YieldInstruction
-	{
-		internal bool done;
-	}
+	public sealed class Coroutine : YieldInstruction { }
 
 	public sealed class WaitForSeconds : YieldInstruction
 	{
@@ -471,8 +466,5 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get { return World.pendingScene == null; } }
-	}
+	public class AsyncOperation : YieldInstruction { }
 }
