@@ -5,11 +5,9 @@ using UnityEngine;
 public static class OneSignal
 {
 	public delegate void NotificationReceived(string message, Dictionary<string, object> additionalData, bool isActive);
-	static NotificationReceived handler;
 
 	public static void Init(string appId, string googleProjectNumber, NotificationReceived inNotificationDelegate)
 	{
-		handler = inNotificationDelegate;
 		Debug.Log("OneSignal Init " + appId);
 	}
 
