@@ -235,6 +235,7 @@ public static class Scenes
 		var follow = cam.gameObject.AddComponent<CameraFollow>();
 		follow.minXAndY = Vector2.zero;
 		follow.maxXAndY = new Vector2(100, 0);
+		follow.xMargin = 0;
 		var layers = Many(2, i => Add<LayerManager>(i == 0 ? "Background" : "Foreground"));
 		for (int i = 0; i < layers.Length; i++) { layers[i].cameraFollow = follow; layers[i].isBehindPlayerLayer = i == 1; layers[i].slowdownRatio = i == 0 ? 10 : 2; }
 		var tracker = Add<MouseTracker>("MouseTracker", cam.transform, 0, -2.5f);
@@ -243,7 +244,9 @@ public static class Scenes
 		var hud = Add<HudManager>("HudManager", cam.transform);
 		var h = hud.transform;
 		hud.player = player;
-		hud.JoyStickController = (CNAbstractController)Obj("Joystick", h, -3, -2).AddComponent(JoystickType);
+		// The joystick sits under a HUD camera that does not scroll, so a still finger reads as still.
+		var hudCamera = Add<Camera>("HUD Camera", null, 0, 0);
+		hud.JoyStickController = (CNAbstractController)Obj("Joystick", hudCamera.transform, -3, -2).AddComponent(JoystickType);
 		hud.reloadButtonMesh = Add<MeshRenderer>("Reload", h, 3, -2);
 		hud.gunSlotPositions = Many(3, i => Obj("GunSlotPos" + i, h, -1 + i, 2.5f).transform);
 		hud.gunItems = Many(3, i => Slot("GunSlot" + i, h, HudSlotType.Weapon));

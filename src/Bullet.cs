@@ -22,6 +22,7 @@ public class Bullet : PoolObject {
 	private MeshRenderer mesh;
 	private tk2dSprite sprite;
 	private BoxCollider2D box;
+	private Sequence sequence;
 
 	void Awake() {
 		mesh = GetComponent<MeshRenderer>();
@@ -38,6 +39,10 @@ public class Bullet : PoolObject {
 	}
 
 	public override void ResetAll() {
+		// A pooled round stops the despawn timer of its earlier use.
+		if (sequence != null) {
+			sequence.Kill();
+		}
 		moveToLeft = false;
 		mesh.enabled = true;
 		box.offset = Vector2.zero;
@@ -78,7 +83,7 @@ public class Bullet : PoolObject {
 		} 
 		// The activeSelf check skips despawning a bullet already returned to the pool by a hit
 		// before the timer ran out.
-		Sequence sequence = DOTween.Sequence().AppendInterval(delay).AppendCallback(delegate {
+		sequence = DOTween.Sequence().AppendInterval(delay).AppendCallback(delegate {
 			if (gameObject.activeSelf) {
 				Explode();
 			}
@@ -108,7 +113,7 @@ public class Bullet : PoolObject {
 		// Mesh stays hidden for 0.05 s so the bullet is not drawn at the muzzle, then it lives 0.2
 		// s more before despawning.
 		mesh.enabled = false;
-		Sequence sequence = DOTween.Sequence().AppendInterval(0.05f).AppendCallback(delegate {
+		sequence = DOTween.Sequence().AppendInterval(0.05f).AppendCallback(delegate {
 			mesh.enabled = true;
 		}).AppendInterval(0.2f).AppendCallback(delegate { 
 			if (gameObject.activeSelf) {

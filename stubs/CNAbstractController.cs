@@ -14,7 +14,16 @@ public abstract class CNAbstractController : MonoBehaviour
 	public Vector2 CurrentAxisValues { get; set; }
 	protected bool IsCurrentlyTweaking { get; set; }
 	protected int CurrentFingerId { get; set; }
-	protected Camera ParentCamera { get { return Camera.main; } }
+	/// <summary>The camera that the control sits under; the main camera where there is none.</summary>
+	protected Camera ParentCamera
+	{
+		get
+		{
+			for (var t = transform; t != null; t = t.parent)
+				if (t.GetComponent<Camera>() != null) return t.GetComponent<Camera>();
+			return Camera.main;
+		}
+	}
 
 	protected abstract void TweakControl(Vector2 touchPosition);
 
