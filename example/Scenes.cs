@@ -229,7 +229,7 @@ public static class Scenes
 		player.bulletShellTip = Add<BoneFollower>("BulletShellTip", player.transform, 0.3f, 0.3f);
 		player.itemMesh = Add<MeshRenderer>("ItemIcon", player.transform, 0, 1.5f);
 		player.itemMesh.enabled = false;
-		player.itemMesh.gameObject.AddComponent<tk2dSprite>();
+		player.itemIcon = player.itemMesh.gameObject.AddComponent<tk2dSprite>();
 
 		var cam = MainCamera();
 		var follow = cam.gameObject.AddComponent<CameraFollow>();

@@ -724,10 +724,6 @@ public class Player : Charactor
 
     void ShowEquipIcon(string spriteName)
     {
-        if (itemIcon == null)
-        {
-            itemIcon = itemMesh.GetComponent<tk2dSprite>();
-        }
         itemIcon.SetSprite(spriteName);
         itemMesh.enabled = true;
     }

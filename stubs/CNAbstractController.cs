@@ -19,9 +19,9 @@ public abstract class CNAbstractController : MonoBehaviour
 	{
 		get
 		{
-			for (var t = transform; t != null; t = t.parent)
-				if (t.GetComponent<Camera>() != null) return t.GetComponent<Camera>();
-			return Camera.main;
+			var t = transform;
+			while (t != null && t.GetComponent<Camera>() == null) t = t.parent;
+			return t != null ? t.GetComponent<Camera>() : Camera.main;
 		}
 	}
 

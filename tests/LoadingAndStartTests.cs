@@ -39,7 +39,7 @@ public class LoadingAndStartTests : GameTest
 		var popup = Popup<Popup1Manager>();
 		Assert.StartsWith("You must pass 30 days", popup.contentLable.text);
 		Assert.Equal(0f, Time.timeScale);
-		Assert.True(PoolManager.Pools["GamePool"].transform.childCount >= 13);
+		Assert.True(PoolManager.Pools["GamePool"].transform.Cast<Transform>().Count() >= 13);
 		Assert.Null(Find<Zombie>());
 		Assert.Equal("20000", hud.coin.text);
 		Assert.Equal("10", hud.gem.text);

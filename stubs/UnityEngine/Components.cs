@@ -113,7 +113,6 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		public byte[] data;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
 		/// <summary>Takes the width and height from a PNG or JPEG header; other data answers false.</summary>
@@ -121,20 +120,19 @@ namespace UnityEngine
 		{
 			Func<int, int> u16 = i => bytes[i] << 8 | bytes[i + 1];
 			if (bytes.Length >= 24 && bytes[0] == 0x89 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G')
-				return Load(bytes, u16(16) << 16 | u16(18), u16(20) << 16 | u16(22));
+				return Load(u16(16) << 16 | u16(18), u16(20) << 16 | u16(22));
 			for (int i = 2; bytes.Length > 3 && bytes[0] == 0xFF && bytes[1] == 0xD8 && i + 8 < bytes.Length && bytes[i] == 0xFF; i += 2 + u16(i + 2))
 			{
 				int marker = bytes[i + 1];
 				// Start-of-frame markers hold precision, height and width; C4, C8 and CC are not frames.
 				if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
-					return Load(bytes, u16(i + 7), u16(i + 5));
+					return Load(u16(i + 7), u16(i + 5));
 			}
 			return false;
 		}
 
-		bool Load(byte[] bytes, int width, int height)
+		bool Load(int width, int height)
 		{
-			data = bytes;
 			this.width = width;
 			this.height = height;
 			return true;

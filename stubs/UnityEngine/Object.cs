@@ -200,7 +200,6 @@ namespace UnityEngine
 			if (worldPositionStays) position = world;
 		}
 
-		public int childCount { get { return children.Count; } }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		internal IEnumerable<Transform> Walk()

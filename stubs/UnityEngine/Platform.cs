@@ -176,7 +176,6 @@ namespace UnityEngine
 			}
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
 		public string error { get { Wait(); return failure; } }
 		public byte[] bytes { get { Wait(); return request.Result; } }
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
