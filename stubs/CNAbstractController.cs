@@ -30,7 +30,7 @@ public abstract class CNAbstractController : MonoBehaviour
 	protected virtual bool TweakIfNeeded()
 	{
 		Touch touch;
-		if (IsCurrentlyTweaking && IsTouchCaptured(out touch))
+		if (IsCurrentlyTweaking && IsTouchCaptured(out touch) && touch.phase == TouchPhase.Moved)
 		{
 			TweakControl(touch.position);
 			return true;

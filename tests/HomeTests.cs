@@ -149,13 +149,16 @@ public class HomeTests : GameTest
 		Find<Popup1Manager>().OnOkClick();
 		World.Step(30);
 
-		foreach (int i in new[] { 0, 1, 3 }) { Click((EquipItem)items.itemList[i]); items.OnEquipClick(); }
-		Assert.All(items.itemSlotFull, Assert.True);
 		PrefManager.SaveCurrentGem(10);
-		Click((EquipItem)items.itemList[2]);
+		foreach (int i in new[] { 1, 2, 3 }) { Click((EquipItem)items.itemList[i]); items.OnEquipClick(); }
+		Assert.All(items.itemSlotFull, Assert.True);
+		Assert.Equal(18600, PrefManager.CurrentCoin);
+		Click((EquipItem)items.itemList[0]);
 		items.OnEquipClick();
 		Assert.StartsWith("Can't equip more than 3 items", Popup<Popup1Manager>().contentLable.text);
-		Assert.Equal(-1, GameContext.Instance.playerData.itemList[2].slotIndex);
+		Assert.Equal(18600, PrefManager.CurrentCoin);
+		Assert.Equal(0, GameContext.Instance.playerData.itemList[0].numberItem);
+		Assert.Equal(-1, GameContext.Instance.playerData.itemList[0].slotIndex);
 	}
 
 	[Fact]
