@@ -38,6 +38,11 @@ public abstract class BaseUIManager : MonoBehaviour
 	void OnAnimateTweenFinish()
 	{
 		isTweening = false;
+		// A hide asked for during the show, or a show during the hide, plays next: only a tween that
+		// ends where isShowed points finishes the popup.
+		if (isShowed != (tweens[tweens.Length - 1].tweenFactor == 1f)) {
+			return;
+		}
 		if (tweenFinishCallback != null) {
 			tweenFinishCallback();
 		}
@@ -148,7 +153,7 @@ public abstract class BaseUIManager : MonoBehaviour
 	{
 		tk2dUICamera tkUICamera = FindObjectOfType<tk2dUICamera>();
 		if(tkUICamera != null){
-			tkUICamera.AssignRaycastLayerMask(LayerMask.NameToLayer("NGUI"));
+			tkUICamera.AssignRaycastLayerMask(1 << LayerMask.NameToLayer("NGUI"));
 		}
 	}
 

@@ -54,6 +54,11 @@ public class CameraFollow : MonoBehaviour {
 		playerState.EventMove += new Player.MovementDelegate(OnMoveEvent);
 	}
 
+	void OnDisable() {
+		playerState.EventStop -= new Player.MovementDelegate(OnStopEvent);
+		playerState.EventMove -= new Player.MovementDelegate(OnMoveEvent);
+	}
+
 	private bool CheckXMargin() {
 		return Mathf.Abs(camTransform.position.x - playerTransform.position.x) > xMargin;
 	}

@@ -31,6 +31,7 @@ public class ClipMark : MonoBehaviour {
 		// time/60 is the wait between steps. The clip itself grows by deltaTime per step, so it
 		// fills in about one second of ticks.
 		delay = time / 60f; // 60f = 1 giay
+		forceStop = false;
 		StartCoroutine(SpriteClip());
 	}
 
@@ -40,7 +41,7 @@ public class ClipMark : MonoBehaviour {
 	}
 
 	public void StopClip() {
-		// forceStop is never reset here, so after StopClip later ClipDown calls end at once.
+		// The next ClipDown clears forceStop and starts a fresh cooldown.
 		forceStop = true;
 	}
 

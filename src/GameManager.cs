@@ -94,11 +94,11 @@ public class GameManager : MonoBehaviour {
 	}
 
 	public void Pause(){
-		StopCoroutine (TimeTick ());
+		StopCoroutine ("TimeTick");
 	}
 
 	public void Resume(){
-		StartCoroutine (TimeTick ());
+		StartCoroutine ("TimeTick");
 	}
 
 	public IEnumerator TimeTick()
@@ -159,7 +159,7 @@ public class GameManager : MonoBehaviour {
 
 		isGameOver = true;
 		remainTimeInSeconds = -1;
-		StopCoroutine (TimeTick ());
+		StopCoroutine ("TimeTick");
 
 		var nguiHudManager = FindObjectOfType<NGUIHudManager>();
 
@@ -176,7 +176,7 @@ public class GameManager : MonoBehaviour {
 		totalTime = (int)(Time.realtimeSinceStartup - startTime - pauseTime);
 
 
-		StopCoroutine (TimeTick ());
+		StopCoroutine ("TimeTick");
 
 
 		isGameWin = true;
@@ -418,7 +418,7 @@ public class GameManager : MonoBehaviour {
 			});
 
 
-			StartCoroutine(TimeTick());
+			StartCoroutine("TimeTick");
 
 			break;
 

@@ -303,9 +303,21 @@ public class GunManager : BaseUIManager {
 		
 		Weapon gun = playerData.weaponList [currentIndex];
 
-		//if use coin to upgrade 
-		if ((gun.buyableMoney == 0 && PrefManager.CurrentCoin >= gun.upgradeCosts[gun.upgradedIndex]) ||
-		    (gun.buyableMoney == Money.Gem && PrefManager.CurrentGem >= gun.upgradeCosts[gun.upgradedIndex])) {
+		//if use coin to upgrade, up to the last upgrade level
+		if (gun.upgradedIndex < gun.maxUpgradedIndex &&
+		    ((gun.buyableMoney == 0 && PrefManager.CurrentCoin >= gun.upgradeCosts[gun.upgradedIndex]) ||
+		    (gun.buyableMoney == Money.Gem && PrefManager.CurrentGem >= gun.upgradeCosts[gun.upgradedIndex]))) {
+
+			if (gun.buyableMoney == Money.Gem){
+				PrefManager.SaveCurrentGem(PrefManager.CurrentGem - (int)gun.upgradeCosts[gun.upgradedIndex]);
+			}else{
+				PrefManager.SaveCurrentCoin(PrefManager.CurrentCoin - (int)gun.upgradeCosts[gun.upgradedIndex]);
+			}
+
+			var homeManager = FindObjectOfType<HomeManager>();
+
+			if (homeManager != null)
+				homeManager.UpdateMoney();
 
 			gun.upgradedIndex ++;
 

@@ -73,14 +73,15 @@ public class Hostage : MonoBehaviour
                         
                     }
                 }
+                // A hit holds the follow for one tick only; the next tick steers again.
+                hitting = false;
             }
         }
 	}
 
     public void OnAttacked(Zombie zombie)
     {
-        // hitting is never reset here, so after the first hit the follow loop stops changing
-        // movement.
+        // The follow loop skips its next tick and then clears hitting.
         hitting = true;
         // Armor is a percentage. With power 20 and armor 25, the hostage loses 20*75/100 = 15 hp.
         hp = hp - (zombie.power * (100-currentAmor)/100);

@@ -41,7 +41,7 @@ public class LayerManager : MonoBehaviour {
 		else {
 			// Restarts from the current x with the duration taken from the remaining distance, so
 			// the layer speed stays the same.
-			moveTween.ChangeEndValue(leftPos, Mathf.Abs(leftPos.x - myTransfrom.position.x) / (speed / slowdownRatio), true);
+			moveTween.ChangeEndValue(leftPos, Mathf.Abs(leftPos.x - myTransfrom.localPosition.x) / (speed / slowdownRatio), true);
 			moveTween.Play();
 		}
 	}
@@ -52,7 +52,7 @@ public class LayerManager : MonoBehaviour {
 			moveTween = myTransfrom.DOLocalMoveX(rightPos.x, rightPos.x / (speed / slowdownRatio));
 		}
 		else {
-			moveTween.ChangeEndValue(rightPos, Mathf.Abs(rightPos.x - myTransfrom.position.x) / (speed / slowdownRatio), true);
+			moveTween.ChangeEndValue(rightPos, Mathf.Abs(rightPos.x - myTransfrom.localPosition.x) / (speed / slowdownRatio), true);
 			moveTween.Play();
 		}
 	}

@@ -8,9 +8,9 @@ public class MouseTracker : MonoBehaviour {
 	}
 	void OnMouseDrag () {
 		// Dragging only redirects a player who is already moving. Input.mousePosition is in screen
-		// pixels.
+		// pixels, so it is taken to world units from the camera's centre before the test.
 		if (player.GetMoveState == MoveState.MovingLeft || player.GetMoveState == MoveState.MovingRight) {
-			if (Input.mousePosition.x < 1.86f)
+			if (Camera.main.ScreenToWorldPoint(Input.mousePosition).x - Camera.main.transform.position.x < 1.86f)
 				player.MoveLeft();
 			else 
 				player.MoveRight();

@@ -308,14 +308,14 @@ public class Player : Charactor
                             break;
                         case SlotType.Amor:
                             {
-                                currentAmor = 0;
+                                currentAmor = amor;
                             }
                             break;
                         case SlotType.Speed:
                             {
-                                // The expiry subtracts from the currentSpeed of that moment. A
-                                // SelectGun call during the perk rebases speed, so the subtraction
-                                // can differ from what was added.
+                                // The expiry subtracts from the currentSpeed of that moment and
+                                // clears the bonus that SelectGun adds to a new gun's speed.
+                                currentItemSpeed = 0;
                                 float newSpeed = currentSpeed - speed * item.speed / 100.0f;
                                 ForceChangeSpeed(newSpeed);
                             }

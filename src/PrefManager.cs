@@ -5,8 +5,8 @@ public class PrefManager : MonoBehaviour
 {
     /// <summary>
     /// Builds player data from the bundled weapon and item JSON, then overlays saved entries by
-    /// index. The saved order must match the bundled order. A saved list longer than the bundled
-    /// one overflows. New bundled entries past the saved length keep their defaults.
+    /// index. The saved order must match the bundled order. Saved entries past the bundled list
+    /// are dropped. New bundled entries past the saved length keep their defaults.
     /// </summary>
     public static PlayerData GetPlayerData()
     {
@@ -26,13 +26,13 @@ public class PrefManager : MonoBehaviour
             PlayerData oldData = JsonReader.Deserialize<PlayerData>(data);
 
             //integrate from local weapon to save game old data
-            for (int i = 0; i < oldData.weaponList.Length; i++)
+            for (int i = 0; i < oldData.weaponList.Length && i < nData.weaponList.Length; i++)
             {
                 nData.weaponList[i] = oldData.weaponList[i];
             }
 
             //integrate from local item to save game old data
-            for (int i = 0; i < oldData.itemList.Length; i++)
+            for (int i = 0; i < oldData.itemList.Length && i < nData.itemList.Length; i++)
             {
                 nData.itemList[i] = oldData.itemList[i];
             }

@@ -7,8 +7,8 @@ public class PrefabManager : MonoBehaviour {
 
     public static Dictionary<string, Transform> Prefabs = new Dictionary<string, Transform>();
     /// <summary>
-    /// A prefab is registered by object name and the first one wins. The static dictionary outlives
-    /// scenes, so a reload adds no duplicates.
+    /// A prefab is registered by object name and the first one wins; empty slots are skipped. The
+    /// static dictionary outlives scenes, so a reload adds no duplicates.
     /// </summary>
     void Awake()
     {
@@ -16,7 +16,7 @@ public class PrefabManager : MonoBehaviour {
         {
             foreach (var item in prefabReferences)
             {
-                if (!Prefabs.ContainsKey(item.name))
+                if (item != null && !Prefabs.ContainsKey(item.name))
                 {
                     Prefabs.Add(item.name, item);
                 }

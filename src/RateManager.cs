@@ -72,7 +72,7 @@ public class RateManager : BaseUIManager
 
     public void OnRateClick()
     {
-        Application.OpenURL("market://detail?id=com.calratix.zombie_war");
+        Application.OpenURL("market://details?id=com.calratix.zombie_war");
         // Marked rated as soon as the store link is opened, whether or not a rating follows.
         PlayerPrefs.SetInt("rated", 1);
         Hide(() => 

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Lazy singleton: the first access to Instance creates a holder object, and viblator is only set
-/// once that component's Start has run.
+/// Lazy singleton: the first access to Instance creates a holder object, whose Awake sets viblator
+/// at once.
 /// </summary>
 public class Vibrate : MonoBehaviour {
 
@@ -23,8 +23,8 @@ public class Vibrate : MonoBehaviour {
 		}
 	}
 	
-	// Run once on Start.
-	void Start () {
+	// Run once on Awake, as the component is added.
+	void Awake () {
 		// Link jni vibrator.
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
@@ -34,7 +34,6 @@ public class Vibrate : MonoBehaviour {
 	
 	public static void Vibrator(long time)
 	{
-		// Fails if called before Start has fetched the vibrator service.
 		Instance.viblator.Call("vibrate", time);
 	}
 }

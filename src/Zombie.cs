@@ -96,6 +96,7 @@ public class Zombie : Charactor
 			// With no castle in the scene every zombie falls back to the player.
 			if (castle == null)
 			{
+				isAttackPlayer = true;
 				targetTrans = player.transform;
 			}
 			else

@@ -28,5 +28,11 @@ public class DataTests : GameTest
 		var stored = JsonReader.Deserialize<PlayerData>(PlayerPrefs.GetString("playerdata"));
 		Assert.Equal(6, stored.weaponList.Length);
 		Assert.Equal(7, stored.weaponList[0].BulletLeft);
+
+		// A saved list longer than the bundled one (an entry an update dropped) still loads.
+		PrefManager.SavePlayerData(new PlayerData { weaponList = fresh.weaponList.Concat(fresh.weaponList.Take(1)).ToArray(), itemList = fresh.itemList.Concat(fresh.itemList.Take(1)).ToArray() });
+		var longer = PrefManager.GetPlayerData();
+		Assert.Equal(6, longer.weaponList.Length);
+		Assert.Equal(4, longer.itemList.Length);
 	}
 }

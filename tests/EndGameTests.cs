@@ -48,7 +48,13 @@ public class EndGameTests : GameTest
 		Assert.True(hud.remainTime.gameObject.activeSelf);
 		World.StepSeconds(1);
 		Assert.Equal("01:07", hud.remainTime.text);
-		World.StepSeconds(66);
+		game.Pause();
+		World.StepSeconds(2);
+		Assert.Equal("01:07", hud.remainTime.text);
+		game.Resume();
+		World.StepSeconds(1);
+		Assert.Equal("01:06", hud.remainTime.text);
+		World.StepSeconds(63);
 		Assert.False(game.IsGameEnd);
 		World.StepSeconds(1.1f);
 		Assert.True(game.IsGameEnd);
@@ -82,6 +88,18 @@ public class EndGameTests : GameTest
 		Assert.True(game.player.CurrentHp > 0);
 		World.Step(30);
 		Assert.True(Object.FindObjectOfType<NGUIHudManager>().defeatManager.IsShowed);
+	}
+
+	[Fact]
+	public void Job20_CastleModeWithoutCastleSendsEveryZombieAtThePlayer()
+	{
+		var game = Quiet(3);
+		PoolUtil.Despawn("GamePool", Find<Castle>().transform);
+		Zombie zombie = null;
+		for (int i = 0; i < 4; i++) zombie = Spawn("Zombie1", 1.5f);
+		var player = game.player;
+		Assert.True(World.StepUntil(() => player.CurrentHp <= player.hp - 4 * zombie.power, 300), "hp " + player.CurrentHp);
+		Assert.Empty(World.Errors);
 	}
 
 	[Fact]

@@ -91,6 +91,18 @@ public class GameRulesTests : GameTest
 		Assert.False(hud.equipItems[1].activeSprite.activeSelf);
 		Assert.True(hud.equipItems[1].disableSprite.activeSelf);
 		Assert.Equal(-1, PrefManager.GetPlayerData().itemList[1].slotIndex);
+
+		// Armour and speed perks end where they began, even after a gun change.
+		player.amor = 10;
+		var items = GameContext.Instance.playerData.itemList;
+		player.UsingItem(items[2]);
+		player.UsingItem(items[3]);
+		Assert.Equal(50f, player.CurrentAmor);
+		Assert.Equal(3.5f, player.CurrentSpeed, 3);
+		World.StepSeconds(10.5f);
+		player.SelectGun(0);
+		Assert.Equal(10f, player.CurrentAmor);
+		Assert.Equal(2.5f, player.CurrentSpeed, 3);
 	}
 
 	[Fact]

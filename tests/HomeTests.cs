@@ -88,6 +88,7 @@ public class HomeTests : GameTest
 		Assert.Equal(0, GameContext.Instance.playerData.weaponList[0].slotIndex);
 		guns.OnUpgradeClick();
 		Assert.Equal(1, PrefManager.GetPlayerData().weaponList[0].upgradedIndex);
+		Assert.Equal(15500, PrefManager.CurrentCoin);
 	}
 
 	[Fact]
@@ -216,6 +217,14 @@ public class HomeTests : GameTest
 		Assert.False(home.gunManager.IsShowed);
 		Assert.False(home.gunManager.gameObject.activeSelf);
 		Assert.Equal("HomeScene", Application.loadedLevelName);
+		// Back during the show still plays the hide before the panel goes.
+		home.OnGunClick();
+		World.Step(5);
+		Input.PressKey(KeyCode.Escape);
+		World.Step(15);
+		Assert.True(home.gunManager.gameObject.activeSelf);
+		World.Step(30);
+		Assert.False(home.gunManager.gameObject.activeSelf);
 		home.OnBackClick();
 		World.Step();
 		Assert.Equal("SplashScene", Application.loadedLevelName);

@@ -39,6 +39,7 @@ public class LoadingAndStartTests : GameTest
 		var popup = Popup<Popup1Manager>();
 		Assert.StartsWith("You must pass 30 days", popup.contentLable.text);
 		Assert.Equal(0f, Time.timeScale);
+		Assert.Equal(1 << LayerMask.NameToLayer("NGUI"), (int)Find<tk2dUICamera>().FilteredMask);
 		Assert.True(PoolManager.Pools["GamePool"].transform.Cast<Transform>().Count() >= 13);
 		Assert.Null(Find<Zombie>());
 		Assert.Equal("20000", hud.coin.text);

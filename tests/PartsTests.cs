@@ -38,7 +38,7 @@ public class PartsTests : GameTest
 		Assert.True(WinAndGoHome());
 		Object.FindObjectOfType<RateManager>().OnRateClick();
 		World.Step(30);
-		Assert.True(Logged("OpenURL market://detail?id="));
+		Assert.True(Logged("OpenURL market://details?id="));
 		Assert.Equal("HomeScene", Application.loadedLevelName);
 		DaysAgo("lastRateShow", 3);
 		Assert.False(WinAndGoHome());
@@ -100,6 +100,10 @@ public class PartsTests : GameTest
 		hostage.OnAttacked(zombie);
 		Assert.Equal(22.5f, hostage.hp);
 		Assert.False(game.IsGameEnd);
+		// A hit holds the follow only for a moment: the hostage heads for the player again.
+		hostage.transform.position = new Vector3(8, -1, 0);
+		World.StepSeconds(0.3f);
+		Assert.Equal(-2f, hostage.GetComponent<Rigidbody2D>().velocity.x);
 		while (hostage.hp > 0) hostage.OnAttacked(zombie);
 		Assert.True(game.IsGameEnd);
 	}
@@ -108,8 +112,6 @@ public class PartsTests : GameTest
 	public void Job27_VibrateTouchTrackerDebugLogAnalyticsButton()
 	{
 		Load("SplashScene");
-		Vibrate.Instance.ToString();
-		World.Step();
 		Vibrate.Vibrator(120);
 		Assert.True(Logged("Vibrate 120 ms"));
 

@@ -68,7 +68,11 @@ public class PlayTests : GameTest
 		hud.OnMoveRightDown(null);
 		World.Step();
 		Assert.Equal(MoveState.MovingLeft, player.GetMoveState);
-		Input.SetMouse(new Vector3(600, 70), true);
+		// Screen pixels are taken to world units: left of the camera's centre still steers left.
+		Input.SetMouse(new Vector3(400, 70), true);
+		World.Step();
+		Assert.Equal(MoveState.MovingLeft, player.GetMoveState);
+		Input.SetMouse(new Vector3(900, 70), true);
 		World.Step();
 		Assert.Equal(MoveState.MovingRight, player.GetMoveState);
 	}
