@@ -116,7 +116,7 @@ public class GunManager : BaseUIManager {
 
 	public void UpdateDetailView(Weapon weapon)
 	{
-		gunNume.text = weapon.name.ToString ();
+		gunNume.text = weapon.name;
 
 		power.text = weapon.power.ToString ();
 

@@ -50,8 +50,8 @@ public class LevelLoader : MonoBehaviour {
 				fromLeft = UnityEngine.Random.Range(0, 4) == 1 ? true : false;
 			}
 			timeline = UnityEngine.Random.Range(0, 2) == 0 ? 
-					   UnityEngine.Random.Range(1, hard) - ((float)UnityEngine.Random.Range(0, i) / 10f) :
-					   UnityEngine.Random.Range(1, hard) + ((float)UnityEngine.Random.Range(0, 11 - i) / 10f);
+					   UnityEngine.Random.Range(1, hard) - (UnityEngine.Random.Range(0, i) / 10f) :
+					   UnityEngine.Random.Range(1, hard) + (UnityEngine.Random.Range(0, 11 - i) / 10f);
 
 			if (index > increase) {
 				i = i + 1;

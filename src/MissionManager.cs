@@ -37,7 +37,7 @@ public class MissionManager : BaseUIManager {
 			int coinBonus = GameContext.Instance.Level.coinBonus;
 			// Reads the bonus from GameContext's level rather than the argument and rounds it up
 			// to whole thousands: 1200 gives 2000, 3000 stays 3000.
-			var rCoinBonus = (System.Math.Ceiling((double)(coinBonus / 1000f))) * 1000;
+			var rCoinBonus = System.Math.Ceiling(coinBonus / 1000f) * 1000;
 			// The rounded value is saved, so the stored reward matches the shown one.
 			PrefManager.SaveMissionReward((int)rCoinBonus);
 			coinReward.text = rCoinBonus.ToString();

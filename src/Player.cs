@@ -445,7 +445,7 @@ public class Player : Charactor
                 {
                     // fireRate is read as shots per minute. Example: 600 gives a 0.1 s gap. A
                     // fireRate of 0 makes the gap infinite, so the weapon never fires again.
-                    float fireRate = 60.0f / (float)currentWeapon.fireRate;
+                    float fireRate = 60.0f / currentWeapon.fireRate;
                     nextFire = Time.time + fireRate;
                     skeletonAnimation.state.SetAnimation(1, currentWeapon.name + "_shoot", false);
                     if (IsGun(currentWeapon))
