@@ -94,7 +94,6 @@ public class LevelLoader : MonoBehaviour {
 		return JsonWriter.Serialize(inputDataObj);
 	}
 	public static T JsonToObject<T>(string json) {
-		T outputDataObj = JsonReader.Deserialize<T>(json);
-		return outputDataObj;
+		return JsonReader.Deserialize<T>(json);
 	}
 }

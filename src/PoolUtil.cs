@@ -14,8 +14,7 @@ public class PoolUtil : MonoBehaviour
         rot.eulerAngles = rotation;
         Transform prefab = null;
         PoolManager.Pools[poolName].prefabs.TryGetValue(prefabName, out prefab);
-        Transform obj = PoolManager.Pools[poolName].Spawn(prefab, atPos, rot);
-        return obj;
+        return PoolManager.Pools[poolName].Spawn(prefab, atPos, rot);
     }
 
     public static Transform Spawn(string poolName, string prefabName, Vector3 atPos)
@@ -27,16 +26,14 @@ public class PoolUtil : MonoBehaviour
     {
         Transform prefab = null;
         PoolManager.Pools[poolName].prefabs.TryGetValue(prefabName, out prefab);
-        Transform obj = PoolManager.Pools[poolName].Spawn(prefab);
-        return obj;
+        return PoolManager.Pools[poolName].Spawn(prefab);
     }
 
     public static T Spawn<T>(string poolName, string prefabName) where T : MonoBehaviour
     {
         Transform prefab = null;
         PoolManager.Pools[poolName].prefabs.TryGetValue(prefabName, out prefab);
-        Transform obj = PoolManager.Pools[poolName].Spawn(prefab);
-        return obj.GetComponent<T>();
+        return PoolManager.Pools[poolName].Spawn(prefab).GetComponent<T>();
     }
     /// <summary>
     /// Spawn a object to scene
@@ -50,8 +47,7 @@ public class PoolUtil : MonoBehaviour
     {
         Transform prefab = null;
         PoolManager.Pools[poolName].prefabs.TryGetValue(prefabName, out prefab);
-        Transform obj = PoolManager.Pools[poolName].Spawn(prefab, atPos, Quaternion.identity);
-        return obj.GetComponent<T>();
+        return PoolManager.Pools[poolName].Spawn(prefab, atPos, Quaternion.identity).GetComponent<T>();
     }
 
     /// <summary>
@@ -65,7 +61,7 @@ public class PoolUtil : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroa all spawned object
+    /// Despawn all spawned objects
     /// </summary>
     /// <param name="poolName"></param>
     public static void DespawnAll(string poolName)

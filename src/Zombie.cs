@@ -141,11 +141,7 @@ public class Zombie : Charactor
 				}
 				
 				distance = myTransform.position.x - targetTrans.position.x;
-				if (distance > 0)
-				{
-					distance = distance;
-				}
-				else
+				if (distance < 0)
 				{
 					distance = -distance;
 				}
