@@ -3,7 +3,7 @@ using UnityEngine;
 public class Const {
 
     public const int VERSION = 6;
-    // the distance per 1 zombie spawn
+    // the distance between two milestones, one Km
     public const int MILESTONE_RATIO = 5;
     /// <summary>
     /// Also used as the design half screen width below.

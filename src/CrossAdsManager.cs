@@ -25,7 +25,7 @@ public class CrossAdsManager : MonoBehaviour {
 			crossAdsConfig = result;
 			cachedTextures = new Texture2D[crossAdsConfig.adsList.Length];
 			adsScroolView.SetActive(false);
-			if(result.upgradeVersion > 6 && PlayerPrefs.GetInt("upgradeShow", 0) == 0){
+			if(result.upgradeVersion > Const.VERSION && PlayerPrefs.GetInt("upgradeShow", 0) == 0){
 				PlayerPrefs.SetInt("upgradeShow", 1);
 				PopupManager popup = Utils.FindOrLoadResource<PopupManager>("PopupManager");
 				popup.ShowPopup("System", result.upgradeMessage, (ButtonName button)=>{

@@ -279,7 +279,7 @@ public class GameManager : MonoBehaviour {
 		MiliStone stone = null;
 
 		for (int i=0; i<level.targetKm; i++) {
-			stone = PoolUtil.Spawn<MiliStone>("GamePool","MileStone", new Vector3(4.8f + i* 5,0,0)) ;
+			stone = PoolUtil.Spawn<MiliStone>("GamePool","MileStone", new Vector3(Const.OFFSET_KM + i * Const.MILESTONE_RATIO,0,0)) ;
 
 			stone.Km = i+1;
 		}
@@ -460,9 +460,9 @@ public class GameManager : MonoBehaviour {
 
 		float padding = 1f;
 
-		rightLimitSide.position = new Vector3 (4.8f + level.targetKm * 5 + padding,spawnLeftPos.position.y, spawnLeftPos.position.z);
+		rightLimitSide.position = new Vector3 (Const.OFFSET_KM + level.targetKm * Const.MILESTONE_RATIO + padding,spawnLeftPos.position.y, spawnLeftPos.position.z);
 
-		FindObjectOfType<CameraFollow>().maxXAndY = new Vector2(rightLimitSide.position.x - 4.8f,0);
+		FindObjectOfType<CameraFollow>().maxXAndY = new Vector2(rightLimitSide.position.x - Const.SCREEN_DESIGH_HALFWIDTH,0);
 
 		hudManager.UpdateGameModeView (level.gameMode);
 

@@ -305,7 +305,7 @@ public class GunManager : BaseUIManager {
 
 		//if use coin to upgrade, up to the last upgrade level
 		if (gun.upgradedIndex < gun.maxUpgradedIndex &&
-		    ((gun.buyableMoney == 0 && PrefManager.CurrentCoin >= gun.upgradeCosts[gun.upgradedIndex]) ||
+		    ((gun.buyableMoney == Money.Coin && PrefManager.CurrentCoin >= gun.upgradeCosts[gun.upgradedIndex]) ||
 		    (gun.buyableMoney == Money.Gem && PrefManager.CurrentGem >= gun.upgradeCosts[gun.upgradedIndex]))) {
 
 			if (gun.buyableMoney == Money.Gem){
