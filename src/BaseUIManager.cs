@@ -15,7 +15,7 @@ public abstract class BaseUIManager : MonoBehaviour
 	protected bool isTweening = false;
 	Action<ButtonName> onButtonClickCallback;
 	Action tweenFinishCallback;
-	LayerMask tk2dInitLayerMark;
+	LayerMask tk2dInitLayerMask;
 
 	private void Awake()
 	{
@@ -91,7 +91,7 @@ public abstract class BaseUIManager : MonoBehaviour
 		if (!isShowed) {
 			tk2dUICamera tkUICamera = FindObjectOfType<tk2dUICamera>();
 			if(tkUICamera != null){
-				tk2dInitLayerMark = tkUICamera.FilteredMask;
+				tk2dInitLayerMask = tkUICamera.FilteredMask;
 			}
 
 			isShowed = true;
@@ -164,7 +164,7 @@ public abstract class BaseUIManager : MonoBehaviour
 	{
 		tk2dUICamera tkUICamera = FindObjectOfType<tk2dUICamera>();
 		if(tkUICamera != null){
-			tkUICamera.AssignRaycastLayerMask(tk2dInitLayerMark);
+			tkUICamera.AssignRaycastLayerMask(tk2dInitLayerMask);
 		}
 	}
 

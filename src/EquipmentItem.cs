@@ -19,9 +19,9 @@ public class EquipmentItem {
 	public float amor;
 	// % Speed of Player
 	public float speed;
-	// % Time Up of Head(type = Nharac)
+	// Seconds the item's perk lasts
 	public float timeUp;
-	// Numer item
+	// Number of items held
 	public int numberItem;
 	// Current item is equiped by Player
 	// Can have more than 1 item has equiped == true

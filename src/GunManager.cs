@@ -160,7 +160,7 @@ public class GunManager : BaseUIManager {
 		currentSelectItem.position = gunItem.gameObject.transform.position;
 	}
 
-	void EquipGunIfSlopEmpty(Weapon gun)
+	void EquipGunIfSlotEmpty(Weapon gun)
 	{
 		for (int i=0; i<gunSlotFull.Length; i++) {
 

@@ -273,7 +273,7 @@ public class ItemManager : BaseUIManager
 		else
         {
             UpdateMoney(item, true);
-            UnequipGunSlot(item);
+            UnequipItemSlot(item);
 		}
     }
 
@@ -299,7 +299,7 @@ public class ItemManager : BaseUIManager
         }
     }
 
-    void UnequipGunSlot(EquipmentItem item)
+    void UnequipItemSlot(EquipmentItem item)
     {
         itemIcons[item.slotIndex].gameObject.SetActive(false);
         slotButton[item.slotIndex].GetComponent<BoxCollider>().enabled = false;
@@ -342,7 +342,7 @@ public class ItemManager : BaseUIManager
                 else
                 {
                     UpdateMoney(item, true);
-                    UnequipGunSlot(item);
+                    UnequipItemSlot(item);
                 }
                 ((EquipItem)itemList[i]).UpdateView();
                 break;

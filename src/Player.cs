@@ -45,7 +45,7 @@ public class Player : Charactor
     private Weapon currentWeapon;
     private DG.Tweening.Tween blinkTween;
     private Rigidbody2D rigidBody2D;
-    private bool blinkReloadFish = true;
+    private bool blinkReloadFinish = true;
 
     /// <summary>
     /// Data is read before current stats are set, because hp comes from the level and the equipped
@@ -343,7 +343,7 @@ public class Player : Charactor
     /// </summary>
     public void Fire()
     {
-        if (IsGun(currentWeapon) && currentWeapon.BulletLeft <= 0 && blinkReloadFish)
+        if (IsGun(currentWeapon) && currentWeapon.BulletLeft <= 0 && blinkReloadFinish)
         {
             BlinkReload();
         }
@@ -735,15 +735,15 @@ public class Player : Charactor
 
     /// <summary>
     /// Blinks the reload button 3 times. The tween is kept rather than auto-killed so it can be
-    /// restarted, and blinkReloadFish blocks overlapping blinks until OnComplete.
+    /// restarted, and blinkReloadFinish blocks overlapping blinks until OnComplete.
     /// </summary>
     void BlinkReload()
     {
-        if (blinkReloadFish)
+        if (blinkReloadFinish)
         {
             if (blinkTween == null)
             {
-                blinkReloadFish = false;
+                blinkReloadFinish = false;
                 DG.Tweening.Sequence seq = DG.Tweening.DOTween.Sequence()
                     .AppendInterval(0.1f)
                     .AppendCallback(() => reloadButton.enabled = false)
@@ -752,11 +752,11 @@ public class Player : Charactor
                     .SetLoops(3)
                     .SetAutoKill(false);
 
-                blinkTween = seq.OnComplete(() => blinkReloadFish = true);
+                blinkTween = seq.OnComplete(() => blinkReloadFinish = true);
             }
             else
             {
-                blinkReloadFish = false;
+                blinkReloadFinish = false;
                 if (blinkTween.IsActive())
                 {
                     blinkTween.Restart();

@@ -1,12 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Lazy singleton: the first access to Instance creates a holder object, whose Awake sets viblator
+/// Lazy singleton: the first access to Instance creates a holder object, whose Awake sets vibrator
 /// at once.
 /// </summary>
 public class Vibrate : MonoBehaviour {
 
-	AndroidJavaObject viblator;
+	AndroidJavaObject vibrator;
 	
 	static Vibrate instance;
 	public static Vibrate Instance
@@ -28,12 +28,12 @@ public class Vibrate : MonoBehaviour {
 		// Link jni vibrator.
 		AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-		viblator = activity.Call<AndroidJavaObject>("getSystemService", "vibrator");
+		vibrator = activity.Call<AndroidJavaObject>("getSystemService", "vibrator");
 		
 	}
 	
 	public static void Vibrator(long time)
 	{
-		Instance.viblator.Call("vibrate", time);
+		Instance.vibrator.Call("vibrate", time);
 	}
 }
